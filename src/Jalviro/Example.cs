@@ -1,0 +1,10 @@
+using UnityEngine;
+namespace Jalviro
+{
+    /// <summary>
+    /// Declares no members, so it carries neither state nor behaviour.
+    /// </summary>
+    public class Example
+    {
+    }
+}
