@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System.IO;
+using System.Collections.Generic;
 
 
 // 本地存储数据
@@ -56,4 +57,12 @@ public class DataManager : Singleton<DataManager>
             return new GameData();
         }
     }
+}
+
+public class GameData
+{
+    public int currentLV = 1;
+    public int BestScore;
+    public List<double[]> ListPos = new List<double[]>();
+    public List<int> SphereLv = new List<int>();
 }

@@ -14,7 +14,7 @@ public class FitSafeArea : MonoBehaviour
         _selfRect = GetComponent<RectTransform>();
         var _safe = LyGames.getSafeInsets();
         // Insets are applied only once in Start, so later safe-area changes are not picked up.
-        _selfRect.offsetMax -= new Vector2(_safe.left, _safe.top);
-        _selfRect.offsetMin += new Vector2(_safe.right, _safe.bottom);
+        _selfRect.offsetMax -= new Vector2(_safe.right, _safe.top);
+        _selfRect.offsetMin += new Vector2(_safe.left, _safe.bottom);
     }
 }

@@ -1,4 +1,5 @@
 using Jalviro;
+using Jalviro.Manager;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Principal;

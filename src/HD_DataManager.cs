@@ -86,9 +86,8 @@ public class HD_DataManager : Singleton<HD_DataManager>
         }
         else
         {
-            // The local date is built by joining year, month and day digits, e.g. 2019, 8, 20
-            // gives 2019820.
-            timeToday =int.Parse(DateTime.Now.Year.ToString()+ DateTime.Now.Month.ToString()+ DateTime.Now.Day.ToString());
+            // The local date is yyyyMMdd, e.g. 2019, 8, 20 gives 20190820.
+            timeToday =int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         }
         if (timeToday != time)
         {
@@ -111,7 +110,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
         }
         else
         {
-            timeToday = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            timeToday = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         }
         return timeToday;
     }
@@ -128,7 +127,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
         }
         else
         {
-            timeToday = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            timeToday = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         }
        
         // Per the summary, 1 means already signed today, 0 not signed, 2 or more restarts the
@@ -266,7 +265,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
         }
         else
         {
-            currentDatee = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            currentDatee = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         }
         // Only index 1 stores the date, but every index still saves.
         switch (index)

@@ -106,3 +106,11 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
     {
     }
 }
+
+namespace GameLoder
+{
+    public class ResultObj
+    {
+        public string data;
+    }
+}

@@ -1,6 +1,8 @@
 using welvabex;
 using PathologicalGames;
 using Jalviro;
+using Jalviro.Const;
+using Jalviro.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -52,3 +52,10 @@ public class RotateCol : MonoBehaviour {
 	
 	}
 }
+
+public enum Zhou
+{
+	x,
+	y,
+	z
+}

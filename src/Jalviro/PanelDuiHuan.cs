@@ -55,6 +55,7 @@ namespace Jalviro
         protected override void _AddEvent()
         {
             btnClose.onClick.AddListener(__BtnCloseClick);
+            btnBang.onClick.AddListener(__BtnBangClick);
 
             btnDui_1.onClick.AddListener(__BtnDuiHuanClick);
             btnDui_2.onClick.AddListener(__BtnDuiHuanClick);

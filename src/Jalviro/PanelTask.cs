@@ -62,7 +62,7 @@ namespace Jalviro
 
             for (int i = 0; i < 13; i++)
             {
-                Content.GetChild(i).GetChild(5).GetComponent<Button>().onClick.AddListener(__BtnCloseClick);
+                items[i].transform.GetChild(5).GetComponent<Button>().onClick.AddListener(__BtnCloseClick);
             }
 
         }

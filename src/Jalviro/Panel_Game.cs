@@ -1,9 +1,8 @@
 using DG.Tweening;
 using welvabex;
-using welvabex_pb;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening.Plugins.Options;
+using Jalviro.Manager;
 
 namespace Jalviro
 {
@@ -76,7 +75,7 @@ namespace Jalviro
                 Singleton<HD_DataManager>.Instance.SaveByJson();
             }
 
-            LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
+            LyAds.openAd(Singleton<Const.Const>.Instance.AdList[0]);
             Singleton<HD_DataManager>.Instance.UpdateTask(19);
             // The bottom background only shows past level 6, the same bound __UpUI uses to hide
             // the level portrait.

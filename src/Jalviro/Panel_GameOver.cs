@@ -1,6 +1,6 @@
 using DG.Tweening;
 using welvabex;
-using welvabex_pb;
+using Jalviro.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using Jalviro.Manager;
 using welvabex;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -53,7 +54,7 @@ namespace Jalviro
             ToolsManager.Instance.PlayAudio(1, false);
             __BackHome();
             UIManager.Instance.ShowPanel<Panel_GameOver>(panelLevel.Normal).ChoosePanel(false);
-            LyAds.openAd(Singleton<Const>.Instance.AdList[1]);
+            LyAds.openAd(Singleton<Const.Const>.Instance.AdList[1]);
         }
 
         private void __BtnADRevive()
@@ -72,7 +73,7 @@ namespace Jalviro
                 __BackHome();
                 MonoSingleton<GameCtrl>.Instance.Revive();
             };
-            LyAds.openAd(Singleton<Const>.Instance.AdList[2], openAdResultCb, onAdClosedCb);
+            LyAds.openAd(Singleton<Const.Const>.Instance.AdList[2], openAdResultCb, onAdClosedCb);
         }
 
         /// <summary>
@@ -87,7 +88,7 @@ namespace Jalviro
             {
                 __BackHome();
                 UIManager.Instance.ShowPanel<Panel_GameOver>(panelLevel.Normal).ChoosePanel(false);
-                LyAds.openAd(Singleton<Const>.Instance.AdList[1]);
+                LyAds.openAd(Singleton<Const.Const>.Instance.AdList[1]);
                 // Cleared so that _RemoveAtAll, which is triggered by the __BackHome above, does
                 // not try to cancel a delay that has already fired.
                 __strDelay = null;

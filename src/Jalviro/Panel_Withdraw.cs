@@ -181,7 +181,8 @@ namespace Jalviro
                     if (info.code == 0)
                     {
                         
-                        __ServerTakeBonus(index);
+                        m_intMyUserId = info.data.user_id;
+                        __ServerTakeBonus(m_intMyUserId);
                     }
                     else
                     {

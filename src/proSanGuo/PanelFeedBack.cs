@@ -3,6 +3,7 @@ using proCommon;
 using UnityEngine.UI;
 using welvabex;
 using Jalviro;
+using Jalviro.Manager;
 
 namespace proSanGuo
 {

@@ -4,7 +4,7 @@ namespace Assets.Script
 { 
     public class ModelGetPicture : MonoBehaviour
     {
-        private RenderTexture render;
+        public RenderTexture render;
  
         /// <summary>
         /// render must be assigned before this runs. RenderTexture.active is set so that ReadPixels
