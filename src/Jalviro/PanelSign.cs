@@ -134,7 +134,7 @@ namespace Jalviro
 
                 hD_JsonData.lastSignDate = HD_DataManager.Instance.GegTaday();
                 hD_JsonData.signCount += 1;
-                if (hD_JsonData.huaFei >= 49.7f)
+                if (hD_JsonData.huaFei >= 49.7)
                 {
 
 
