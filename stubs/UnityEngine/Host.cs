@@ -110,7 +110,7 @@ namespace UnityEngine
 
         internal static T Instantiate<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            var source = (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             var clone = Clone(source, map);
             foreach (var pair in map)

@@ -36,8 +36,6 @@ namespace UnityEngine
         internal bool m_Active = true;
         internal readonly bool m_IsAsset = Resources.s_Loading;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
