@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using UnityEngine.Events;
 using welvabex;
@@ -57,7 +58,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
             }
             else if(ecpm>=50000&&ecpm<100000)
             {
-                hdQuanCount = (int)(ecpm * 0.100f);
+                hdQuanCount = (int)(ecpm * 0.010f);
             }
             else 
             {
@@ -93,7 +94,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
 
             if (resultObj.data != null)
             {
-                data = float.Parse(resultObj.data);
+                data = float.Parse(resultObj.data, CultureInfo.InvariantCulture);
             }
             else
             {

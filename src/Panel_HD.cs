@@ -306,7 +306,7 @@ public class Panel_HD : BasePanel
         RectTransform adPageObj = m_myTran.Find("AdPage").GetComponent<RectTransform>();
         Vector2 sizeArea = new Vector2(Screen.width, Screen.height);
         // 根据编辑器宽高比 计算宽度的百分比 ，例如 占50% 就填写 500 添加精度可以是1.2 -》120
-        if ((Screen.height / Screen.width) < 1.77f)
+        if (((float)Screen.height / Screen.width) < 1.77f)
         {
             // Values are thousandths of the screen against a 1080 x 2248 design; e.g. an AdPage
             // 900 wide gives 900 / 1080 * 1000 = 833, and 750 with the 0.9 factor.

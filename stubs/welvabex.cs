@@ -52,7 +52,7 @@ namespace welvabex
         public static bool isSupportLogin(string type) => type == "wx";
 
         public static void login(string type, OnLoginSuccessListener onSuccess, OnLoginFailListener onFail) =>
-            onSuccess(new LoginInfo { openId = "10001" });
+            onSuccess(new LoginInfo { openId = "oWx7Kd10001" });
     }
 
     public static class LyGames

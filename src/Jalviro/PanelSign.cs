@@ -116,7 +116,10 @@ namespace Jalviro
             };
 
             OnAdClosedCallback onClose = delegate (bool isReward){
-                Sign();
+                if (isReward)
+                {
+                    Sign();
+                }
 
             };
 

@@ -60,7 +60,7 @@ namespace Jalviro
         {
             btnClose.onClick.AddListener(__BtnCloseClick);
 
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < 23; i++)
             {
                 items[i].transform.GetChild(5).GetComponent<Button>().onClick.AddListener(__BtnCloseClick);
             }

@@ -60,6 +60,7 @@ namespace Jalviro
         private void __BtnADRevive()
         {
             ToolsManager.Instance.PlayAudio(1, false);
+            ToolsManager.Instance.RemoveAllDelay(__strDelay);
             OpenAdResultCallback openAdResultCb = (isSucces, ecpm) =>
             {
                 if (!isSucces)

@@ -28,7 +28,7 @@ namespace Jalviro
         int percentHeight;
         int percentLeft;
         int percentTop;
-        int m_intMyOpenId;
+        string m_strMyOpenId;
         int m_intMyUserId;
 
         int index;
@@ -142,8 +142,8 @@ namespace Jalviro
 
                 OnLoginSuccessListener onLoginSuccessListener = delegate (LoginInfo data)
                 {
-                    int.TryParse(data.openId, out m_intMyOpenId);
-                    __UsedOpenId2Server(m_intMyOpenId);
+                    m_strMyOpenId = data.openId;
+                    __UsedOpenId2Server(m_strMyOpenId);
                 };
 
                 OnLoginFailListener onLoginFailListener = delegate (string data)
@@ -163,10 +163,10 @@ namespace Jalviro
 
             }
         }
-        void __UsedOpenId2Server(int index)
+        void __UsedOpenId2Server(string openId)
         {
 
-            WeChatSingleton.Instance.WeChatLogin(index.ToString(), delegate (WeChatStruct info) {
+            WeChatSingleton.Instance.WeChatLogin(openId, delegate (WeChatStruct info) {
 
                 if (info != null)
                 {
@@ -175,6 +175,7 @@ namespace Jalviro
                     if (info.data.total_amount >= 190)
                     {
                         LyGames.showToast("提现超过总额");
+                        return;
                     }
 
                     //  登录成功，可以做红包提现的请求

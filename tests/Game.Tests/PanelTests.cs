@@ -39,6 +39,8 @@ public class PanelTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(Active(hd, "newPlayer_HD"));
         Assert.False(Active(hd, "btnClose"));
+        // A 1080 x 1920 screen (ratio 1.78) places the feed ad by the tall-screen rule.
+        Assert.Contains("Express ad express at 83,555 size 833x266", Output);
 
         Click(hd, "newPlayer_HD/btnOpen");
         int won = int.Parse(Text(hd, "opend_HD/txtMoney"));
@@ -167,15 +169,16 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void SignInStillSignsWhenNoAdPlays()
+    public void SignInNeedsTheAdToPlay()
     {
         Start();
         LyAds.nextAdUnavailable = true;
         Click(Hud, "Panel/btnSign");
         Click(Panel<PanelSign>(), "imgBg/btnSign");
         Assert.Contains(NoAd, Output);
-        Assert.Equal(5, Rewards.huaFei);
-        Assert.Equal(1, Rewards.signCount);
+        Assert.Equal(0, Rewards.huaFei);
+        Assert.Equal(0, Rewards.signCount);
+        Assert.True(Active(Panel<PanelSign>(), "imgBg/btnSign"));
     }
 
     [Fact]
@@ -273,10 +276,10 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void TheFirstThirteenGoButtonsAndCloseCloseTheTaskPanel()
+    public void EveryGoButtonAndCloseCloseTheTaskPanel()
     {
         Start();
-        foreach (var path in Enumerable.Range(1, 13).Select(i => Content + $"/item_{i}/btnGo").Append("imgBg/btnClose"))
+        foreach (var path in Enumerable.Range(1, 23).Select(i => Content + $"/item_{i}/btnGo").Append("imgBg/btnClose"))
         {
             Click(Hud, "Panel/btnTask");
             Click(Panel<PanelTask>(), path);
@@ -289,6 +292,10 @@ public class PanelTests : GameTest
     {
         Start();
         Rewards.moneyQuan = 45000;
+        string openId = null;
+        LyAccount.login("wx", info => openId = info.openId, null);
+        int PaidToOpenId() { int paid = 0; WeChatSingleton.Instance.WeChatLogin(openId, s => paid = s.data.total_amount); return paid; }
+        int paidBefore = PaidToOpenId();
         Click(Hud, "Panel/imgTXBg/btnTX");
         var w = Panel<Panel_Withdraw>();
         Assert.Equal("45000红包券", Text(w, "imgBg/txtMoneyQuan"));
@@ -297,6 +304,7 @@ public class PanelTests : GameTest
 
         Click(w, "imgBg/btnTX");
         Assert.Contains("Toast: 提现成功", Output);
+        Assert.Equal(paidBefore + 30, PaidToOpenId());
         Assert.Equal(15000, Rewards.moneyQuan);
         Assert.Equal("15000红包券", Text(w, "imgBg/txtMoneyQuan"));
         Assert.Equal("（ ≈ 0.15元）", Text(w, "imgBg/txtMoney"));

@@ -34,7 +34,7 @@ namespace Assets.Script
         {
             if (Input.GetMouseButtonDown(2))
             {
-                __SavePictrue(0);
+                Destroy(__SavePictrue(0));
             }
         }
 
