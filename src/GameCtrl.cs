@@ -176,26 +176,26 @@ public class GameCtrl : MonoSingleton<GameCtrl>
     }
     void Update()
     {
-        if (Input.GetMouseButtonDown(0) && !__EtnerUICheck() && MoveSphere && isPlaying)
+        if (Input.GetMouseButtonDown(0) && !__EnterUICheck() && MoveSphere && isPlaying)
         {
             ToolsManager.Instance.PlayAudio(6);
             LianJiCount = 0;
             UIManager.Instance.GetPanel<Panel_Game>().NewPlayerYinDao();
-            Vector3 fornt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 dropPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // Clamps x to [-MoveDic, MoveDic]; with MoveDic 30, a click at x = 42 drops at 30.
-            if (fornt.x > MoveSphere.GetComponent<SphereCtrl>().MoveDic)
+            if (dropPos.x > MoveSphere.GetComponent<SphereCtrl>().MoveDic)
             {
-                fornt.x = MoveSphere.GetComponent<SphereCtrl>().MoveDic;
+                dropPos.x = MoveSphere.GetComponent<SphereCtrl>().MoveDic;
             }
-            if (fornt.x < -MoveSphere.GetComponent<SphereCtrl>().MoveDic)
+            if (dropPos.x < -MoveSphere.GetComponent<SphereCtrl>().MoveDic)
             {
-                fornt.x = -MoveSphere.GetComponent<SphereCtrl>().MoveDic;
+                dropPos.x = -MoveSphere.GetComponent<SphereCtrl>().MoveDic;
             }
-            fornt.z = 0;
+            dropPos.z = 0;
             // Only x follows the pointer; the ball keeps the height it was held at.
-            fornt.y = MoveSphere.transform.position.y;
-            MoveSphere.transform.position = fornt;
+            dropPos.y = MoveSphere.transform.position.y;
+            MoveSphere.transform.position = dropPos;
             MoveSphere.GetComponent<SphereCtrl>().NoMoveSelf();
             MoveSphere.GetComponent<JellySprite>().AddForce(Vector3.down * 4000);
             // Clearing MoveSphere blocks further drops until LoadSphere spawns the next ball 1.2 s
@@ -206,7 +206,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
     }
     [HideInInspector]
     public List<GameObject> AllSphere = new List<GameObject>(); // 场上所有跳跳球;
-    bool __EtnerUICheck()
+    bool __EnterUICheck()
     {
         if (Input.touchCount > 0)
         {
@@ -220,10 +220,10 @@ public class GameCtrl : MonoSingleton<GameCtrl>
     /// <summary>
     /// Returns true when any UI raycast hits at the given screen position.
     /// </summary>
-    bool Check(Vector2 mousPos)
+    bool Check(Vector2 mousePos)
     {
         PointerEventData eventData = new PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        eventData.position = mousPos;
+        eventData.position = mousePos;
         List<UnityEngine.EventSystems.RaycastResult> list = new List<UnityEngine.EventSystems.RaycastResult>();
         UnityEngine.EventSystems.EventSystem.current.RaycastAll(eventData, list);
         if (list.Count > 0)

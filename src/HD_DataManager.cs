@@ -100,7 +100,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
     ///  返回时间的天数数 如 2019年8月20日，返回20190820
     /// </summary>
     /// <returns></returns>
-    public int GegTaday()
+    public int GetToday()
     {
       
         int timeToday = 0;
@@ -138,7 +138,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
     /// <summary>
     /// 更新福利任务类型
     /// </summary>
-    public void UpdataFuLiTaskType()
+    public void UpdateFuLiTaskType()
     {
         // Received entries are never touched again; the rest become Undone (ready to claim) once
         // the count reaches its target, else UnStarted.
@@ -175,7 +175,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
                 if (data.fuLiTaskSld[i*4] < fuLiTaskArray[i * 4])
                 {
                     data.fuLiTaskSld[i * 4]++;
-                    UpdataFuLiTaskType();
+                    UpdateFuLiTaskType();
                  
                     SaveByJson();
                 }
@@ -189,7 +189,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
                 if (data.fuLiTaskSld[1 + i*4] < fuLiTaskArray[1+ i*4])
                 {
                     data.fuLiTaskSld[1 + i*4]++;
-                    UpdataFuLiTaskType();
+                    UpdateFuLiTaskType();
                     SaveByJson();
                 }
             }
@@ -202,7 +202,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
                 if (data.fuLiTaskSld[2+i*4] < fuLiTaskArray[2+i*4])
                 {
                     data.fuLiTaskSld[2+i*4]++;
-                    UpdataFuLiTaskType();
+                    UpdateFuLiTaskType();
                     SaveByJson();
                 }
             }
@@ -215,7 +215,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
                 if (data.fuLiTaskSld[3 + i*4] < fuLiTaskArray[3+ i*4])
                 {
                     data.fuLiTaskSld[3 + i*4]++;
-                    UpdataFuLiTaskType();
+                    UpdateFuLiTaskType();
                     SaveByJson();
                 }
             }
@@ -224,7 +224,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
     /// <summary>
     /// 更新任務類型
     /// </summary>
-    public void UpdataTaskType()
+    public void UpdateTaskType()
     {
         // Same rule as the welfare tasks: Received is final, other states follow count versus
         // target.
@@ -255,17 +255,17 @@ public class HD_DataManager : Singleton<HD_DataManager>
 
     public void UpdateTime(int index)
     {
-        int currentDatee;
+        int currentDate;
         //先获取当前是否有获取到日期，没有的话在提交其他日期
 
         if (GameSign.getCurrentDate() != -1)
         {
-            currentDatee = GameSign.getCurrentDate();
+            currentDate = GameSign.getCurrentDate();
 
         }
         else
         {
-            currentDatee = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+            currentDate = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         }
         // Only index 1 stores the date, but every index still saves.
         switch (index)
@@ -273,7 +273,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
             case 0:
                 break;
             case 1:
-                data.dayLoadDate = currentDatee;
+                data.dayLoadDate = currentDate;
                 break;
             case 2:
                 break;
@@ -287,7 +287,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
         if (data.taskSld[id] < taskArray[id])
         {
             data.taskSld[id]++;
-            UpdataTaskType();
+            UpdateTaskType();
             SaveByJson();
             return true;
         }

@@ -18,7 +18,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
     /// Revenue ratio from the server; stays 0 until a response arrives, and on a network error or a
     /// null data field.
     /// </summary>
-    private static float data;
+    private static float ratio;
     int hdQuanCount;
     int currentHDCount;
    public int ecpm;
@@ -37,7 +37,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
         currentHDCount = currentHD;
         // Before a ratio is known the reward is random; Random.Range with ints excludes the upper
         // bound, so 1000 to 1999 below 10000 coupons, else 200 to 299.
-        if (data == 0)
+        if (ratio == 0)
         {
             if (currentHDCount < 10000)
             {
@@ -54,7 +54,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
             // ecpm 40000 with ratio 0.02 gives 800, plus 1000 for a player under 10000 gives 1800.
             if (ecpm<50000)
             {
-                    hdQuanCount = (int)(ecpm * data);
+                    hdQuanCount = (int)(ecpm * ratio);
             }
             else if(ecpm>=50000&&ecpm<100000)
             {
@@ -76,7 +76,7 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
 
         }
         Debug.Log(ecpm+" __ecpm");
-        Debug.Log(data + " __data");
+        Debug.Log(ratio + " __ratio");
         return hdQuanCount;
     }
     private IEnumerator FirstGetEcpm()
@@ -94,11 +94,11 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
 
             if (resultObj.data != null)
             {
-                data = float.Parse(resultObj.data, CultureInfo.InvariantCulture);
+                ratio = float.Parse(resultObj.data, CultureInfo.InvariantCulture);
             }
             else
             {
-                data = 0;
+                ratio = 0;
             }
         }
     }

@@ -135,7 +135,7 @@ namespace Jalviro
 
                 HD_DataManager.Instance.UpdateTask(22);
 
-                hD_JsonData.lastSignDate = HD_DataManager.Instance.GegTaday();
+                hD_JsonData.lastSignDate = HD_DataManager.Instance.GetToday();
                 hD_JsonData.signCount += 1;
                 if (hD_JsonData.huaFei >= 49.7)
                 {

@@ -113,7 +113,7 @@ namespace Jalviro
                     hD_JsonData.taskType[i] = 2; //已领取状态
 
                     HD_DataManager.Instance.SaveByJson();
-                    HD_DataManager.Instance.UpdataTaskType();
+                    HD_DataManager.Instance.UpdateTaskType();
 
                     __UpdateTaskInfo();
                 }

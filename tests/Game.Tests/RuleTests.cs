@@ -43,7 +43,7 @@ public class RuleTests : GameTest
         int today = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         int yesterday = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
 
-        Assert.Equal(today, data.GegTaday());
+        Assert.Equal(today, data.GetToday());
         Assert.True(data.JudgeTime(today));
         Assert.False(data.JudgeTime(yesterday));
         Rewards.lastSignDate = yesterday;

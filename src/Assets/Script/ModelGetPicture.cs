@@ -10,7 +10,7 @@ namespace Assets.Script
         /// render must be assigned before this runs. RenderTexture.active is set so that ReadPixels
         /// reads from it. RGB24 drops alpha.
         /// </summary>
-        Texture2D __SavePictrue(int index)
+        Texture2D __SavePicture(int index)
         {
             RenderTexture recentrtt = render;
             RenderTexture.active = recentrtt;
@@ -34,7 +34,7 @@ namespace Assets.Script
         {
             if (Input.GetMouseButtonDown(2))
             {
-                Destroy(__SavePictrue(0));
+                Destroy(__SavePicture(0));
             }
         }
 
