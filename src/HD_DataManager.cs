@@ -51,10 +51,9 @@ public class HD_DataManager : Singleton<HD_DataManager>
            sr.Close();
 
       
-                // The returned object becomes data in Init; nothing else reads the file after
-                // startup.
-                HD_JsonData bs = JsonMapper.ToObject<HD_JsonData>(jsonStr);
-            return bs;
+            // The returned object becomes data in Init; nothing else reads the file after
+            // startup.
+            return JsonMapper.ToObject<HD_JsonData>(jsonStr);
 
         }
         

@@ -310,7 +310,7 @@ public class Panel_HD : BasePanel
         {
             // Values are thousandths of the screen against a 1080 x 2248 design; e.g. an AdPage
             // 900 wide gives 900 / 1080 * 1000 = 833, and 750 with the 0.9 factor.
-            percentWidth = (int)((adPageObj.sizeDelta.x * (((float)Screen.width / 1080)) / (float)Screen.width) * 0.9f * 1000);
+            percentWidth = (int)((adPageObj.sizeDelta.x * (((float)Screen.width / 1080)) / Screen.width) * 0.9f * 1000);
             percentHeight = (int)((adPageObj.sizeDelta.y * ((float)Screen.height / 2248) / Screen.height) * 1000);
 
             percentLeft = (int)(((((sizeArea.x - (adPageObj.sizeDelta.x * ((float)Screen.width / 1080))) / 2) + 62) / Screen.width) * 1000);
@@ -318,7 +318,7 @@ public class Panel_HD : BasePanel
         }
         else
         {
-            percentWidth = (int)((adPageObj.sizeDelta.x * (((float)Screen.width / 1080)) / (float)Screen.width) * 1000);
+            percentWidth = (int)((adPageObj.sizeDelta.x * (((float)Screen.width / 1080)) / Screen.width) * 1000);
             percentHeight = (int)((adPageObj.sizeDelta.y * ((float)Screen.height / 2248) / Screen.height) * 1000);
 
             percentLeft = (int)((((sizeArea.x - (adPageObj.sizeDelta.x * ((float)Screen.width / 1080))) / 2) / Screen.width) * 1000);

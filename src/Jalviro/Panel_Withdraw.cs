@@ -95,16 +95,13 @@ namespace Jalviro
             ToolsManager.Instance.PlayAudio(1);
             if (index == 0)
             {
-                if (index == 0)
+                if (hD_JsonData.moneyQuan >= 30000)
                 {
-                    if (hD_JsonData.moneyQuan >= 30000)
-                    {
-                        __LoginWeChat();
-                    }
-                    else
-                    {
-                        PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<Jalviro.UITipCol>().TxtId(9);
-                    }
+                    __LoginWeChat();
+                }
+                else
+                {
+                    PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<Jalviro.UITipCol>().TxtId(9);
                 }
 
             }

@@ -112,7 +112,6 @@ namespace Jalviro
                         go.transform.SetParent(Com.m_tranCanvas.Find("Tips"));
                         break;
                 }
-                RectTransform rt = go.GetComponent<RectTransform>();
 
             }
             else

@@ -12,10 +12,9 @@ namespace Assets.Script
         /// </summary>
         Texture2D __SavePicture(int index)
         {
-            RenderTexture recentrtt = render;
-            RenderTexture.active = recentrtt;
-            Texture2D temptexture2d = new Texture2D(recentrtt.width, recentrtt.height, TextureFormat.RGB24, false);
-            temptexture2d.ReadPixels(new Rect(0, 0, recentrtt.width, recentrtt.height), 0, 0);
+            RenderTexture.active = render;
+            Texture2D temptexture2d = new Texture2D(render.width, render.height, TextureFormat.RGB24, false);
+            temptexture2d.ReadPixels(new Rect(0, 0, render.width, render.height), 0, 0);
             temptexture2d.Apply();
              
             
