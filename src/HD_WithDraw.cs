@@ -50,15 +50,12 @@ public class HD_WithDraw : MonoSingleton<HD_WithDraw>
         }
         else
         {
-            // Below 50000 the server ratio applies; above it fixed factors shrink the reward. E.g.
-            // ecpm 40000 with ratio 0.02 gives 800, plus 1000 for a player under 10000 gives 1800.
+            // Below 50000 the server ratio applies; from 50000 a fixed factor of 0.010 shrinks the
+            // reward. E.g. ecpm 40000 with ratio 0.02 gives 800, plus 1000 for a player under 10000
+            // gives 1800.
             if (ecpm<50000)
             {
                     hdQuanCount = (int)(ecpm * ratio);
-            }
-            else if(ecpm>=50000&&ecpm<100000)
-            {
-                hdQuanCount = (int)(ecpm * 0.010f);
             }
             else 
             {
